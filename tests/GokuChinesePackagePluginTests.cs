@@ -1,4 +1,6 @@
 using System.Reflection;
+using NS_Goku;
+using NS_KingModUtilities;
 using R2API;
 using RoR2;
 using RoR2.Skills;
@@ -50,6 +52,17 @@ namespace AlriLin.GokuChinesePackage.Tests
             RoR2Application.onLoad?.Invoke();
 
             Assert.Equal("EN_NAME", skill.skillNameToken);
+        }
+
+        [Fact]
+        public void StartSwapsUiTextKeysInTheGokuModForChinese()
+        {
+            RoR2Application.onLoad = null;
+            Start();
+
+            Assert.Equal("伤害", BONUS_STAT_NAMES.ConvertStatNameToDisplayName("damage"));
+            Assert.Equal("战斗力：9000 | 气消耗：5／秒 | 所需总精通等级：12", UI_TransformationDisplay.CreateTransformationInfoText(9000, 5, 12));
+            Assert.Equal("Kaioken x10", UI_Kaioken.DrawElement(10));
         }
 
         private static SkillDef Skill(string skillName)
